@@ -77,7 +77,7 @@ namespace CHMImporterLogic
                     {
                         string searchFile = Path.Combine(_baseFolder, _item.FileName);
                         searchFile = Path.GetDirectoryName(searchFile);
-                        searchFile = searchFile.Replace("/", @"\");
+                        searchFile = searchFile.Replace('/', Path.DirectorySeparatorChar);
                         searchFile = Path.Combine(searchFile, relativeSourceUrl);
 
                         if (File.Exists(searchFile) && IsInsideFolder(searchFile, _baseFolder))
@@ -86,6 +86,7 @@ namespace CHMImporterLogic
                             string target = Path.Combine(targetFolder, relativeSourceUrl);
                             if (IsInsideFolder(target, targetFolder))
                             {
+                                Directory.CreateDirectory(Path.GetDirectoryName(target));
                                 File.Copy(searchFile, target, true);
                             }
                         }
