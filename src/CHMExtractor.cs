@@ -18,8 +18,8 @@ namespace CHMImporterLogic
 
                 //hh -decompile Target SourceFile.chm
                 string exeFile = "hh.exe";
-                string arguments = "-decompile " + targetFolder + " " + sourceFile;
-                var process = System.Diagnostics.Process.Start(exeFile, arguments);
+                string[] arguments = { "-decompile", targetFolder, sourceFile };
+                using var process = System.Diagnostics.Process.Start(exeFile, arguments);
                 process.WaitForExit();
 
             }

@@ -59,7 +59,7 @@ namespace CHMImporterLogic
             {
                 foreach (var image in images)
                 {
-                    string relativeSourceUrl = image.Attributes["src"].Value;
+                    string relativeSourceUrl = image.Attributes["src"]?.Value ?? "";
                     string sourceUrl = Path.Combine(_baseFolder, relativeSourceUrl);
                     //try to find image path in base folder
                     //if not found, try to find it relative to the folder of item's file
@@ -95,7 +95,7 @@ namespace CHMImporterLogic
             }
         }
 
-        private static bool IsInsideFolder(string path, string folder)
+        internal static bool IsInsideFolder(string path, string folder)
         {
             string fullFolder = Path.GetFullPath(string.IsNullOrEmpty(folder) ? "." : folder)
                 .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;

@@ -21,6 +21,10 @@ namespace CHMImporterLogic
             {
                 string newFolder = Path.Combine(folder, item.Title);
                 newFolder = HelperFunctions.RemoveInvalidCharsFromPath(newFolder);
+                if (!HTMLFilter.IsInsideFolder(Path.Combine(newFolder, "index.html"), folder))
+                {
+                    throw new System.Exception("Topic folder is outside the export folder: " + item.Title);
+                }
 
                 Directory.CreateDirectory(newFolder);
 

@@ -16,6 +16,7 @@ namespace CHMImporterLogic
 
             string tocContent = File.ReadAllText(tocFile, Encoding);
             HtmlDocument htmlDoc = new HtmlDocument();
+            htmlDoc.OptionEmptyCollection = true;
 
             htmlDoc.LoadHtml(tocContent);
             var uls = htmlDoc.DocumentNode.SelectSingleNode("//body").SelectNodes("ul");

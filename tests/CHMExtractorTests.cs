@@ -11,7 +11,7 @@ namespace CHMImporterLogic.Tests
         public void ExtractCHMFile_DecompilesIntoEmptiedFolderAndFindsToc()
         {
             string data = Path.Combine(AppContext.BaseDirectory, "data");
-            string target = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string target = Path.Combine(Path.GetTempPath(), "chm " + Guid.NewGuid());
             Directory.CreateDirectory(target);
             File.WriteAllText(Path.Combine(target, "stray.txt"), "old");
             try

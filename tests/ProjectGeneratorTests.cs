@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.ObjectModel;
 using CHMImporterLogic;
+using CHMImporterLogic.Model;
 using Xunit;
 
 namespace CHMImporterLogic.Tests
@@ -41,6 +43,28 @@ namespace CHMImporterLogic.Tests
                 Assert.Contains("href=\"../../Setup\\index.html\"", detailsHtml);
                 Assert.Contains("src=\"img/pic.png\"", detailsHtml);
                 Assert.True(File.Exists(Path.Combine(details, "img", "pic.png")));
+            }
+            finally
+            {
+                Directory.Delete(project, true);
+            }
+        }
+
+        [Fact]
+        public void Generate_RefusesTopicFoldersOutsideExportFolder()
+        {
+            string data = Path.Combine(AppContext.BaseDirectory, "data");
+            string project = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string export = Path.Combine(project, "export");
+            Directory.CreateDirectory(export);
+            try
+            {
+                foreach (string title in new[] { "../Outside", Path.Combine(project, "Rooted") })
+                {
+                    var toc = new ObservableCollection<TOCItem> { new TOCItem { Title = title, FileName = "intro.htm" } };
+                    Assert.Throws<Exception>(() => new ProjectGenerator().Generate(toc, export, data, System.Text.Encoding.UTF8));
+                }
+                Assert.Equal(new[] { export }, Directory.GetFileSystemEntries(project));
             }
             finally
             {
