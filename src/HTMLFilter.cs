@@ -33,7 +33,6 @@ namespace CHMImporterLogic
             _htmlDoc = new HtmlDocument();
 
             _htmlDoc.LoadHtml(html);
-            var _htmlContent = _htmlDoc.DocumentNode.SelectSingleNode("//body").InnerHtml;
 
             //search for images, copy them to target folder
             HandleImages();

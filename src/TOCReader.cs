@@ -30,19 +30,15 @@ namespace CHMImporterLogic
         {
             foreach (var list in htmlNodes)
             {
-                string listData = list.InnerHtml;
                 var lis = list.SelectNodes("li");
                 foreach (var li in lis)
                 {
-                    string lidata = li.InnerHtml;
                     var objects = li.SelectNodes("object");
                     foreach (var obj in objects)
                     {
-                        var objdata = obj.InnerHtml;
                         TOCItem newItem = new TOCItem();
 
                         var parameters = obj.SelectNodes("param");
-                        int numP = parameters.Count;
                         foreach (var param in parameters)
                         {
                             if (param.Attributes["name"]?.Value == "Name")
