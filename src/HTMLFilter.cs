@@ -40,15 +40,15 @@ namespace CHMImporterLogic
             HandleLinks();
 
             _htmlBody = _htmlDoc.DocumentNode.SelectSingleNode("//body");
-            string _htmlString = _htmlBody.WriteTo();
+            string htmlString = _htmlBody.WriteTo();
 
-            _htmlString = "<html>" + Environment.NewLine +
+            htmlString = "<html>" + Environment.NewLine +
                          "<head>" + Environment.NewLine +
                          "</head>" + Environment.NewLine +
-                         _htmlString;
+                         htmlString;
 
-            _htmlString += Environment.NewLine + "</html>";
-            File.WriteAllText(targetHtmlFile, _htmlString, Encoding.UTF8);
+            htmlString += Environment.NewLine + "</html>";
+            File.WriteAllText(targetHtmlFile, htmlString, Encoding.UTF8);
         }
 
         private void HandleImages()

@@ -40,9 +40,9 @@ namespace CHMImporterLogic
                     htmlFilter.TOC = _toc;
                     htmlFilter.Filter(htmlcontent, htmlTargetFile, baseFolder, item, encoding);
 
-                    string _meta_xml = Path.Combine(GlobalFunctions.GetApplicationPath(), "res", "_meta.xml");
+                    string defaultMetaFile = Path.Combine(GlobalFunctions.GetApplicationPath(), "res", "_meta.xml");
                     string metaFile = Path.Combine(newFolder, "_meta.xml");
-                    File.Copy(_meta_xml, metaFile, true);
+                    File.Copy(defaultMetaFile, metaFile, true);
                 }
 
                 //if item has children, go recursive with children
